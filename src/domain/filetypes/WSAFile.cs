@@ -63,9 +63,9 @@ namespace palgen.domain.filetypes
         {
             get
             {
-                // The terminating offset gets 768 added only when non-zero, so a stored zero stays
-                // 0 and is not 768; any other value counts as looping.
-                return _frameoffsets[_frames] != 768;
+                // The last offset is the loop frame's; it stays 0 when the animation has no loop
+                // frame.
+                return _frameoffsets[_frames + 1] != 0;
             }
         }
 
