@@ -129,7 +129,7 @@ namespace palgen
             sfd.Dispose();
             sfd = null;
             // The window closes after a successful save. Cancelling the dialog leaves it open.
-            Dispose();
+            Close();
         }
 
         private void lblColour_Paint(object sender, PaintEventArgs e)
