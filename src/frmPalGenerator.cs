@@ -631,7 +631,7 @@ namespace palgen {
 			this.btnOpenPal.Invoke(new invoke_delegate_single_parameter(setControlEnabled), new object[] { btnOpenPal, false });
 			this.btnViewPal.Invoke(new invoke_delegate_single_parameter(setControlEnabled), new object[] { btnViewPal, false });
 			this.btnGeneratePal.Invoke(new invoke_delegate_single_parameter(setControlEnabled), new object[] { btnGeneratePal, false });
-			this.lblWritingPalFile.Invoke(new invoke_delegate_single_parameter(setControlVisible), new object[] { lblWritingPalFile, true });
+			this.Invoke(new invoke_delegate_single_parameter(setControlVisible), new object[] { lblWritingPalFile, true });
 
 			// Do the writing
 			Utils.writeStretchPalFile(loadedFile.Palette, palfilename, ignorelist);
@@ -641,8 +641,8 @@ namespace palgen {
 			this.btnOpenPal.Invoke(new invoke_delegate_single_parameter(setControlEnabled), new object[] { btnOpenPal, true });
 			this.btnViewPal.Invoke(new invoke_delegate_single_parameter(setControlEnabled), new object[] { btnViewPal, true });
 			this.btnGeneratePal.Invoke(new invoke_delegate_single_parameter(setControlEnabled), new object[] { btnGeneratePal, true });
-			this.lblWritingPalFile.Invoke(new invoke_delegate_single_parameter(setControlVisible), new object[] { lblWritingPalFile, false });
-			this.lblPalWriteDone.Invoke(new invoke_delegate_single_parameter(setControlVisible), new object[] { lblPalWriteDone, true });
+			this.Invoke(new invoke_delegate_single_parameter(setControlVisible), new object[] { lblWritingPalFile, false });
+			this.Invoke(new invoke_delegate_single_parameter(setControlVisible), new object[] { lblPalWriteDone, true });
 		}
 		/// <summary>
 		/// Signature shared by setControlEnabled and setControlVisible so both can be passed to
