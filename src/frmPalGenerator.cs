@@ -411,7 +411,7 @@ namespace palgen {
 			OpenFileDialog opt = new OpenFileDialog();
 			opt.Filter = ProgramConstants.FILTER_WSA;
 			DialogResult res = opt.ShowDialog();
-			if (res == DialogResult.Cancel) return;
+			if (res == DialogResult.Cancel) { opt.Dispose(); return; }
 
 			lblfileLoadOK.Visible = false;
 			this.SetWSAInfoVisible(false);
@@ -474,7 +474,7 @@ namespace palgen {
 			OpenFileDialog opt = new OpenFileDialog();
 			opt.Filter = ProgramConstants.FILTER_CPAL;
 			DialogResult res = opt.ShowDialog();
-			if (res == DialogResult.Cancel) return;
+			if (res == DialogResult.Cancel) { opt.Dispose(); return; }
 
 			lblfileLoadOK.Visible = false;
 			this.SetWSAInfoVisible(false);
@@ -514,7 +514,7 @@ namespace palgen {
 			OpenFileDialog opt = new OpenFileDialog();
 			opt.Filter = ProgramConstants.FILTER_CPS;
 			DialogResult res = opt.ShowDialog();
-			if (res == DialogResult.Cancel) return;
+			if (res == DialogResult.Cancel) { opt.Dispose(); return; }
 
 			lblfileLoadOK.Visible = false;
 			this.SetWSAInfoVisible(false);
@@ -586,7 +586,7 @@ namespace palgen {
 			opt.DefaultExt = "pal";
 			opt.AddExtension = true;
 			DialogResult res = opt.ShowDialog();
-			if (res == DialogResult.Cancel) return;
+			if (res == DialogResult.Cancel) { opt.Dispose(); return; }
 			lblPalWriteDone.Visible = false;
 
 			if (opt.FileName != null) palfilename = opt.FileName;
@@ -629,6 +629,7 @@ namespace palgen {
 			// Update the GUI
 			this.btnOpenWSA.Invoke(new invoke_delegate_single_parameter(setControlEnabled), new object[] { btnOpenWSA, false });
 			this.btnOpenPal.Invoke(new invoke_delegate_single_parameter(setControlEnabled), new object[] { btnOpenPal, false });
+			this.btnOpenCPS.Invoke(new invoke_delegate_single_parameter(setControlEnabled), new object[] { btnOpenCPS, false });
 			this.btnViewPal.Invoke(new invoke_delegate_single_parameter(setControlEnabled), new object[] { btnViewPal, false });
 			this.btnGeneratePal.Invoke(new invoke_delegate_single_parameter(setControlEnabled), new object[] { btnGeneratePal, false });
 			this.Invoke(new invoke_delegate_single_parameter(setControlVisible), new object[] { lblWritingPalFile, true });
@@ -639,6 +640,7 @@ namespace palgen {
 			// Update the GUI again
 			this.btnOpenWSA.Invoke(new invoke_delegate_single_parameter(setControlEnabled), new object[] { btnOpenWSA, true });
 			this.btnOpenPal.Invoke(new invoke_delegate_single_parameter(setControlEnabled), new object[] { btnOpenPal, true });
+			this.btnOpenCPS.Invoke(new invoke_delegate_single_parameter(setControlEnabled), new object[] { btnOpenCPS, true });
 			this.btnViewPal.Invoke(new invoke_delegate_single_parameter(setControlEnabled), new object[] { btnViewPal, true });
 			this.btnGeneratePal.Invoke(new invoke_delegate_single_parameter(setControlEnabled), new object[] { btnGeneratePal, true });
 			this.Invoke(new invoke_delegate_single_parameter(setControlVisible), new object[] { lblWritingPalFile, false });

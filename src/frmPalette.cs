@@ -122,12 +122,12 @@ namespace palgen
             sfd.DefaultExt = "pal";
             sfd.AddExtension = true;
             DialogResult dlgSaveRes = sfd.ShowDialog();
-            if (dlgSaveRes == DialogResult.Cancel)
-                return;
             String outFileName = sfd.FileName;
-            Utils.writePaletteFile(this.palfile.Palette, outFileName);
             sfd.Dispose();
             sfd = null;
+            if (dlgSaveRes == DialogResult.Cancel)
+                return;
+            Utils.writePaletteFile(this.palfile.Palette, outFileName);
             // The window closes after a successful save. Cancelling the dialog leaves it open.
             Close();
         }
@@ -171,6 +171,9 @@ namespace palgen
         {
             if (e.Button != MouseButtons.Left)
                 return;
+            // The first click of the pair armed the selection timer; a double-click does not select.
+            clickTimer.Enabled = false;
+            this.lastClicked = -1;
             Label lblColor = (Label)sender;
             Int32 col = (Int32)(lblColor.Tag);
             ColorDialog dlgCol = new ColorDialog();
@@ -189,6 +192,7 @@ namespace palgen
                 lblColor.BorderStyle = BorderStyle.None;
                 this.setColorToolTip(col);
             }
+            dlgCol.Dispose();
         }
     }
 }

@@ -54,10 +54,8 @@ namespace palgen.domain.utilities
             byte[] bytes = ColorTools.GenerateInterlacePalette(palette, excludedindexes);
 
             FileStream fs = new FileStream(palfilename, FileMode.Create, FileAccess.Write);
-            BinaryWriter binwriter = new BinaryWriter(fs);
-
-            binwriter.Write(bytes);
-            binwriter.Close();
+            using (BinaryWriter binwriter = new BinaryWriter(fs))
+                binwriter.Write(bytes);
         }
 
         /// <summary>
