@@ -634,8 +634,13 @@ namespace palgen {
 			this.btnGeneratePal.Invoke(new invoke_delegate_single_parameter(setControlEnabled), new object[] { btnGeneratePal, false });
 			this.Invoke(new invoke_delegate_single_parameter(setControlVisible), new object[] { lblWritingPalFile, true });
 
-			// Do the writing
-			Utils.writeStretchPalFile(loadedFile.Palette, palfilename, ignorelist);
+			// Do the writing; a failure is shown in a message box instead of "Done!"
+			string error = null;
+			try {
+				Utils.writeStretchPalFile(loadedFile.Palette, palfilename, ignorelist);
+			} catch (Exception ex) {
+				error = ex.Message;
+			}
 
 			// Update the GUI again
 			this.btnOpenWSA.Invoke(new invoke_delegate_single_parameter(setControlEnabled), new object[] { btnOpenWSA, true });
@@ -644,7 +649,8 @@ namespace palgen {
 			this.btnViewPal.Invoke(new invoke_delegate_single_parameter(setControlEnabled), new object[] { btnViewPal, true });
 			this.btnGeneratePal.Invoke(new invoke_delegate_single_parameter(setControlEnabled), new object[] { btnGeneratePal, true });
 			this.Invoke(new invoke_delegate_single_parameter(setControlVisible), new object[] { lblWritingPalFile, false });
-			this.Invoke(new invoke_delegate_single_parameter(setControlVisible), new object[] { lblPalWriteDone, true });
+			this.Invoke(new invoke_delegate_single_parameter(setControlVisible), new object[] { lblPalWriteDone, error == null });
+			if (error != null) this.Invoke(new MethodInvoker(delegate { MessageBox.Show(error, ProgramConstants.PROGRAM_NAME, MessageBoxButtons.OK, MessageBoxIcon.Warning); }));
 		}
 		/// <summary>
 		/// Signature shared by setControlEnabled and setControlVisible so both can be passed to

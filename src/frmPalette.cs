@@ -127,8 +127,17 @@ namespace palgen
             sfd = null;
             if (dlgSaveRes == DialogResult.Cancel)
                 return;
-            Utils.writePaletteFile(this.palfile.Palette, outFileName);
-            // The window closes after a successful save. Cancelling the dialog leaves it open.
+            try
+            {
+                Utils.writePaletteFile(this.palfile.Palette, outFileName);
+            }
+            catch (Exception ex)
+            {
+                MessageBox.Show(ex.Message, ProgramConstants.PROGRAM_NAME, MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                return;
+            }
+            // The window closes after a successful save. Cancelling the dialog or a failed write
+            // leaves it open.
             Close();
         }
 
