@@ -41,7 +41,7 @@ namespace palgen.domain.utilities
         {
             byte[] byteArray = GetAverageColor(new byte[] { col1.R, col1.G, col1.B }, new byte[] { col2.R, col2.G, col2.B });
 
-            return System.Drawing.Color.FromArgb((int)byteArray[0], (int)byteArray[1], (int)byteArray[2]);
+            return System.Drawing.Color.FromArgb(byteArray[0], byteArray[1], byteArray[2]);
         }
 
         /// <summary>
@@ -53,9 +53,9 @@ namespace palgen.domain.utilities
             int closestMatch = 0;
             int min = int.MaxValue;
 
-            int r = (int)col.R;
-            int g = (int)col.G;
-            int b = (int)col.B;
+            int r = col.R;
+            int g = col.G;
+            int b = col.B;
 
             for (int i = 0; i < colorPalette.Length; i++)
             {

@@ -17,7 +17,7 @@ namespace palgen.domain.utilities
             }
             else if (bytes.Length == 1)
             {
-                return (int)bytes[0];
+                return bytes[0];
             }
             else
             {
