@@ -688,7 +688,7 @@ namespace palgen {
 		private void frmPalGenerator_KeyPress(object sender, KeyPressEventArgs e) {
 			// Character 27 is Escape; KeyPreview lets the form see it whatever control has focus,
 			// and it ends the process at once, including a running write.
-			if (e.KeyChar == ((char) 27)) Environment.Exit(0);
+			if (e.KeyChar == (char) Keys.Escape) Environment.Exit(0);
 		}
 
 		private void btnViewPal_Click(object sender, EventArgs e) {
